@@ -5,6 +5,7 @@ public class ChangeBackGround : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        setBackground();
     }
     public void changeBackground()
     {

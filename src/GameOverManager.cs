@@ -16,6 +16,7 @@ public class GameOverManager : MonoBehaviour
     }
     void reportScore()
     {
+        Social.ReportScore(PlayerPrefs.GetInt("score", 0), "leaderboard_2248", success => { });
     }
     public void PlayClick()
     {

@@ -215,7 +215,7 @@ public class Gmanager : MonoBehaviour
         aus.pitch = 1f + (float)numOfSquare * 1.0f / 5;
         aus.Play();
     }
-    void touchEnded(Vector2 pos)
+    void touchEnded(Vector2 touchPos)
     {
         if (collectionSquare.Count > 1)
         {

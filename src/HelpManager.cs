@@ -143,7 +143,7 @@ public class HelpManager : MonoBehaviour {
             }
         }
     }
-    void touchEnded(Vector2 pos)
+    void touchEnded(Vector2 touchPos)
     {
         if ((helpIndex == 1 && collectionSquare.Count == 2)||
             (helpIndex == 2 && collectionSquare.Count == 3) ||
