@@ -27,7 +27,7 @@ public abstract class Session
     // A board row, bottom row 0, numbers split by one space.
     protected static string Row(string screen, int y)
     {
-        string[] rows = screen.Split('\n').Where(line => line.StartsWith("  ")).ToArray();
+        string[] rows = screen.Split('\n').Where(line => line.StartsWith(" ")).ToArray();
         return string.Join(" ", rows[6 - y].Split(' ', StringSplitOptions.RemoveEmptyEntries));
     }
 
