@@ -23,7 +23,7 @@ public class RuleTests : Session
         string back = Drag("0,0 1,0 2,0 1,0", 0, 0, 2, 1, 0, 2, 2, 0, 2);
         Assert.Contains("Score: 4\n", back);
         Assert.Equal("256 4 2 128 64", Row(back, 0));
-        Assert.Equal(". . . 4 .", Row(Play("press Help", "drag 2,4 2,3", "drag 1,2 2,3 3,4 2,3")[3], 4));
+        Assert.Equal(". 2 . . .", Row(Play("press Help", "drag 2,4 2,3", "drag 1,2 2,3 3,4 2,3")[3], 2));
     }
 
     [Fact]
@@ -85,7 +85,7 @@ public class RuleTests : Session
         StringWriter output = new StringWriter();
         Console.SetOut(output);
         AdManager.AdsFullScreen_Request();
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < 500; i++)
             AdManager.AdsFullScreen_Show(0);
         AdManager.AdsFullScreen_Show(100);
         AdManager.AdsFullScreen_Show(100);
