@@ -47,14 +47,14 @@ public class JobTests : Session
         Assert.Equal("2 2 4 128 64", Row(steps[1], 0));
         Assert.Contains("Time: 00:00", steps[1]);
         Assert.Equal("256 512 8 128 64", Row(steps[2], 0));
-        Assert.DoesNotContain(".", steps[2]);
-        Assert.Contains("Score: 8", steps[2]);
+        Assert.DoesNotContain(".", Board(steps[2]));
+        Assert.Contains("Score: 8\n", steps[2]);
         Assert.Contains("Time: 00:01", steps[2]);
         Assert.Equal(8, PlayerPrefs.GetInt("20"));
         Assert.Equal(8, PlayerPrefs.GetInt("score"));
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("firsttime", 1);
-        Assert.DoesNotContain(".", Play("press PlayGame")[1]);
+        Assert.DoesNotContain(".", Board(Play("press PlayGame")[1]));
     }
 
     [Fact]
@@ -95,9 +95,9 @@ public class JobTests : Session
         Assert.Equal(board, Board(steps[3]));
         Assert.Contains("scene: PauseScene", steps[4]);
         Assert.Equal(board, Board(steps[5]));
-        Assert.Contains("Score: 40", steps[5]);
+        Assert.Contains("Score: 40\n", steps[5]);
         Assert.Contains("[url] https://play.google.com/store/apps/dev?id=DEVELOPER_ID", steps[7]);
-        Assert.Contains("Score: 0", steps[8]);
+        Assert.Contains("Score: 0\n", steps[8]);
         Assert.NotEqual(board, Board(steps[8]));
         Assert.Contains("scene: Home", steps[10]);
         Assert.Contains("scene: Setting", steps[13]);
@@ -121,14 +121,17 @@ public class JobTests : Session
     [Fact]
     public void AdsShowAtTheirChanceAndAreReplaced()
     {
-        SavedBoard(0, 0, 1024, 1, 0, 1024);
+        SavedBoard(0, 0, 1024, 1, 0, 1024, 3, 6, 2, 4, 6, 2);
         string[] steps = Play("press PlayGame", "drag 0,0 1,0", "wait 1", "press Pause", "press Resume", "press Pause",
             "press GoHome", "press Help", "escape", "press PlayGame", "press endGame", "wait 2");
         string output = string.Concat(steps);
         Assert.Contains("[ad] banner", steps[0]);
         Assert.Contains("[ad] interstitial", steps[2] + steps[3]);
+        Assert.Contains("scene: PauseScene", steps[4]);
         Assert.Contains("[ad] interstitial", steps[4] + steps[6]);
+        Assert.Contains("scene: Help", steps[8]);
         Assert.Contains("[ad] interstitial", steps[8]);
+        Assert.Contains("scene: GameOver", steps[12]);
         Assert.Contains("[ad] interstitial", steps[12]);
         Assert.Equal(Count(output, "[ad] interstitial") + Count(output, "[ad] banner"), Count(output, "AD FULLSCREEN LOADED"));
     }
