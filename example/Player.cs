@@ -117,11 +117,11 @@ public static class Player
     {
         switch (words.FirstOrDefault())
         {
-            case "press":
+            case "press" when words.Length > 1:
                 Press(words[1]);
                 Engine.Run(2);
                 break;
-            case "drag":
+            case "drag" when words.Skip(1).All(word => word.Split(',').Length == 2 && word.Split(',').All(n => int.TryParse(n, out int _))):
                 for (int i = 1; i < words.Length; i++)
                 {
                     string[] cell = words[i].Split(',');
@@ -136,7 +136,7 @@ public static class Player
                 Input.escape = true;
                 Engine.Run(2);
                 break;
-            case "wait":
+            case "wait" when words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float _):
                 Engine.Run((int)(float.Parse(words[1], CultureInfo.InvariantCulture) * 60));
                 break;
             case "pause":

@@ -7,6 +7,7 @@ public static class AdManager
     {
 
         string adsID = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
+        if (interstitial != null) interstitial.Destroy();
         interstitial = new InterstitialAd(adsID);
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.OnAdClosed += AdsFullScreen_OnAdsClose;

@@ -10,7 +10,7 @@ public class Gmanager : MonoBehaviour
     bool touching = false, isConnecting = false;
     GameObject[,] matrix = new GameObject[5, 7];
     List<GameObject> collectionSquare = new List<GameObject>();
-    int maxPow = 4,score;
+    int maxPow = 4,score,scoreLeft;
     float time;
     public Text txtScore, txtTime;
     public GameObject background,GamePanel,PausePanel;
@@ -63,13 +63,14 @@ public class Gmanager : MonoBehaviour
     public void hintClick()
     {
         Vector2 v = IndexOfHint();
+        if (v == new Vector2(-1, -1)) return;
         matrix[(int)v.x, (int)v.y].GetComponent<Animator>().Play("HighLight");
         GetComponents<AudioSource>()[2].Play();
     }
     void SaveData()
     {
         PlayerPrefs.SetFloat("time", time);
-        PlayerPrefs.SetInt("score", score);
+        PlayerPrefs.SetInt("score", score + scoreLeft);
         for (int x = 0; x < 5; x++)
             for (int y = 0; y < 7; y++)
                 PlayerPrefs.SetInt((x.ToString() + y.ToString()), matrix[x, y].GetComponent<Square>().num);
@@ -185,9 +186,10 @@ public class Gmanager : MonoBehaviour
     }
     IEnumerator addScore(int sum)
     {
+        scoreLeft += sum;
         for (int i = 0; i < sum; i++)
         {
-            score++;
+            score++; scoreLeft--;
             txtScore.text = score.ToString();
             if (sum - i < 8)
                 yield return new WaitForSeconds(0.05f);
@@ -303,6 +305,7 @@ public class Gmanager : MonoBehaviour
     }
     public void Pause()
     {
+        SaveData();
         UnityEngine.SceneManagement.SceneManager.LoadScene("PauseScene");
     }
     void ShowTime()

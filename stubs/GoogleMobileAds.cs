@@ -56,6 +56,11 @@ namespace GoogleMobileAds.Api
             return loaded;
         }
 
+        public void Destroy()
+        {
+            loaded = false;
+        }
+
         public void Show()
         {
             loaded = false;
