@@ -121,7 +121,7 @@ public static class Player
                 Press(words[1]);
                 Engine.Run(2);
                 break;
-            case "drag" when words.Skip(1).All(word => word.Split(',').Length == 2 && word.Split(',').All(n => int.TryParse(n, out int _))):
+            case "drag" when words.Skip(1).All(word => word.Split(',') is [string x, string y] && int.TryParse(x, out _) && int.TryParse(y, out _)):
                 for (int i = 1; i < words.Length; i++)
                 {
                     string[] cell = words[i].Split(',');
@@ -136,8 +136,8 @@ public static class Player
                 Input.escape = true;
                 Engine.Run(2);
                 break;
-            case "wait" when words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float _):
-                Engine.Run((int)(float.Parse(words[1], CultureInfo.InvariantCulture) * 60));
+            case "wait" when words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+                Engine.Run((int)(seconds * 60));
                 break;
             case "pause":
             case "resume":
