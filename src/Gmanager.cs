@@ -144,22 +144,22 @@ public class Gmanager : MonoBehaviour
     void genSquare(int x, int y, Vector2 position, int num)
     {
         SquarePrefab.GetComponent<Square>().num = num;
-        matrix[(int)x, (int)y] = Instantiate(SquarePrefab, new Vector3(position.x, position.y), Quaternion.identity);
-        LineRenderer lineline = matrix[(int)x, (int)y].GetComponentInChildren<LineRenderer>();
+        matrix[x, y] = Instantiate(SquarePrefab, new Vector3(position.x, position.y), Quaternion.identity);
+        LineRenderer lineline = matrix[x, y].GetComponentInChildren<LineRenderer>();
         lineline.SetPositions(new Vector3[] { position, position });
         Color color = hexToColor(listColor[((int)Mathf.Log(SquarePrefab.GetComponent<Square>().num, 2) - 1) % listColor.Count]);
-        matrix[(int)x, (int)y].GetComponentsInChildren<SpriteRenderer>()[0].color = color;
-        matrix[(int)x, (int)y].GetComponentsInChildren<SpriteRenderer>()[1].color = color;
+        matrix[x, y].GetComponentsInChildren<SpriteRenderer>()[0].color = color;
+        matrix[x, y].GetComponentsInChildren<SpriteRenderer>()[1].color = color;
         lineline.SetColors(color, color);
         if (highLight)
         {
-            matrix[(int)x, (int)y].GetComponent<Animator>().Play("HighLight");
+            matrix[x, y].GetComponent<Animator>().Play("HighLight");
             highLight = false;
             GetComponents<AudioSource>()[2].Play();
             if (num > 1000) StartCoroutine(showAdsDelay(1));
         }
         else
-            matrix[(int)x, (int)y].GetComponent<Animator>().Play("SquareIn");
+            matrix[x, y].GetComponent<Animator>().Play("SquareIn");
     }
     IEnumerator showAdsDelay(int s)
     {
@@ -213,8 +213,8 @@ public class Gmanager : MonoBehaviour
     void touchSquareSound(int numOfSquare)
     {
         AudioSource aus = this.GetComponent<AudioSource>();
-        aus.volume = 0.5f + (float)numOfSquare * 1.0f / 10;
-        aus.pitch = 1f + (float)numOfSquare * 1.0f / 5;
+        aus.volume = 0.5f + numOfSquare * 1.0f / 10;
+        aus.pitch = 1f + numOfSquare * 1.0f / 5;
         aus.Play();
     }
     void touchEnded(Vector2 touchPos)
@@ -229,7 +229,7 @@ public class Gmanager : MonoBehaviour
             }
             StartCoroutine(addScore(sum));
             GameObject objM = collectionSquare[collectionSquare.Count - 1];
-            genSquare((int)objM.transform.position.x, (int)objM.transform.position.y,(Vector2)objM.transform.position, powOf2nearest(sum));
+            genSquare((int)objM.transform.position.x, (int)objM.transform.position.y,objM.transform.position, powOf2nearest(sum));
             Vector2 v = new Vector2((int)objM.transform.position.x, (int)objM.transform.position.y);
             for (int x = 0; x < 5; x++)
             {
@@ -314,8 +314,8 @@ public class Gmanager : MonoBehaviour
         {
             time += Time.deltaTime;
             int sec = (int)time;
-            int mi = (int)(sec / 60);
-            sec = (int)(sec - mi * 60);
+            int mi = sec / 60;
+            sec = sec - mi * 60;
             string m, s;
             if (mi < 10)
                 m = "0" + mi;
@@ -353,8 +353,7 @@ public class Gmanager : MonoBehaviour
     }
     private Vector2 cvtPosWorld2d(Vector2 v)
     {
-        var x = Camera.main.ScreenToWorldPoint(v);
-        Vector2 pos = new Vector2(x.x, x.y);
-        return pos;
+        var worldPos = Camera.main.ScreenToWorldPoint(v);
+        return new Vector2(worldPos.x, worldPos.y);
     }
 }

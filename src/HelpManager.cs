@@ -97,8 +97,8 @@ public class HelpManager : MonoBehaviour {
     void touchSquareSound(int numOfSquare)
     {
         AudioSource aus = this.GetComponent<AudioSource>();
-        aus.volume = 0.5f + (float)numOfSquare * 1.0f / 10;
-        aus.pitch = 1f + (float)numOfSquare * 1.0f / 5;
+        aus.volume = 0.5f + numOfSquare * 1.0f / 10;
+        aus.pitch = 1f + numOfSquare * 1.0f / 5;
         aus.Play();
     }
     void touchBegan(Vector2 pos)
@@ -157,7 +157,7 @@ public class HelpManager : MonoBehaviour {
                 sum += collectionSquare[i].GetComponent<Square>().num;
             }
             GameObject objM = collectionSquare[collectionSquare.Count - 1];
-            genSquare((Vector2)objM.transform.position, powOf2nearest(sum));
+            genSquare(objM.transform.position, powOf2nearest(sum));
             Vector2 v = new Vector2((int)objM.transform.position.x, (int)objM.transform.position.y);
 
             foreach (GameObject obj in collectionSquare)
@@ -229,8 +229,7 @@ public class HelpManager : MonoBehaviour {
     }
     private Vector2 cvtPosWorld2d(Vector2 v)
     {
-        var x = Camera.main.ScreenToWorldPoint(v);
-        Vector2 pos = new Vector2(x.x, x.y);
-        return pos;
+        var worldPos = Camera.main.ScreenToWorldPoint(v);
+        return new Vector2(worldPos.x, worldPos.y);
     }
 }
