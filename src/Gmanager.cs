@@ -145,12 +145,12 @@ public class Gmanager : MonoBehaviour
     {
         SquarePrefab.GetComponent<Square>().num = num;
         matrix[x, y] = Instantiate(SquarePrefab, new Vector3(position.x, position.y), Quaternion.identity);
-        LineRenderer lineline = matrix[x, y].GetComponentInChildren<LineRenderer>();
-        lineline.SetPositions(new Vector3[] { position, position });
+        LineRenderer line = matrix[x, y].GetComponentInChildren<LineRenderer>();
+        line.SetPositions(new Vector3[] { position, position });
         Color color = hexToColor(listColor[((int)Mathf.Log(SquarePrefab.GetComponent<Square>().num, 2) - 1) % listColor.Count]);
         matrix[x, y].GetComponentsInChildren<SpriteRenderer>()[0].color = color;
         matrix[x, y].GetComponentsInChildren<SpriteRenderer>()[1].color = color;
-        lineline.SetColors(color, color);
+        line.SetColors(color, color);
         if (highLight)
         {
             matrix[x, y].GetComponent<Animator>().Play("HighLight");
@@ -174,15 +174,15 @@ public class Gmanager : MonoBehaviour
     }
     int powOf2nearest(int num)
     {
-        int vt = 0;
-        while (Mathf.Pow(2, ++vt) <= num) { }
-        if (vt - 1 > maxPow)
+        int pow = 0;
+        while (Mathf.Pow(2, ++pow) <= num) { }
+        if (pow - 1 > maxPow)
         {
-            maxPow = vt - 1;
+            maxPow = pow - 1;
             if (maxPow > 5) highLight = true;
             PlayerPrefs.SetInt("maxpow", maxPow);
         }
-        return (int)Mathf.Pow(2, --vt);
+        return (int)Mathf.Pow(2, --pow);
     }
     IEnumerator addScore(int sum)
     {
@@ -228,31 +228,31 @@ public class Gmanager : MonoBehaviour
                 sum += collectionSquare[i].GetComponent<Square>().num;
             }
             StartCoroutine(addScore(sum));
-            GameObject objM = collectionSquare[collectionSquare.Count - 1];
-            genSquare((int)objM.transform.position.x, (int)objM.transform.position.y,objM.transform.position, powOf2nearest(sum));
-            Vector2 v = new Vector2((int)objM.transform.position.x, (int)objM.transform.position.y);
+            GameObject lastSquare = collectionSquare[collectionSquare.Count - 1];
+            genSquare((int)lastSquare.transform.position.x, (int)lastSquare.transform.position.y,lastSquare.transform.position, powOf2nearest(sum));
+            Vector2 v = new Vector2((int)lastSquare.transform.position.x, (int)lastSquare.transform.position.y);
             for (int x = 0; x < 5; x++)
             {
-                int vt = 0;
+                int removed = 0;
                 for (int y = 0; y < 7; y++)
                 {
                     if (collectionSquare.IndexOf(matrix[x, y]) >= 0)
                     {
-                        vt++;
+                        removed++;
                     }
                     else
                     {
                         if (new Vector2(x, y) == v)
-                            v = new Vector2(x, y - vt);
-                        matrix[x, y - vt] = matrix[x, y];
+                            v = new Vector2(x, y - removed);
+                        matrix[x, y - removed] = matrix[x, y];
                     }
                 }
-                for (int y = 7 - vt; y < 7; y++)
+                for (int y = 7 - removed; y < 7; y++)
                 {
                     if (maxPow <= 8)
-                        genSquare(x, y, new Vector2(x, y + vt), (int)(Mathf.Pow(2, Random.Range(1, maxPow))));
+                        genSquare(x, y, new Vector2(x, y + removed), (int)(Mathf.Pow(2, Random.Range(1, maxPow))));
                     else
-                        genSquare(x, y, new Vector2(x, y + vt), (int)(Mathf.Pow(2, Random.Range(1, 8))));
+                        genSquare(x, y, new Vector2(x, y + removed), (int)(Mathf.Pow(2, Random.Range(1, 8))));
                 }
             }
 
@@ -291,8 +291,8 @@ public class Gmanager : MonoBehaviour
     void touchNext(GameObject obj)
     {
         GameObject lastSquare = collectionSquare[collectionSquare.Count - 1];
-        float distant = Vector3.Distance(obj.transform.position, lastSquare.transform.position);
-        if (distant < 1.5f)
+        float distance = Vector3.Distance(obj.transform.position, lastSquare.transform.position);
+        if (distance < 1.5f)
             if (obj.GetComponent<Square>().num == lastSquare.GetComponent<Square>().num||
                 (obj.GetComponent<Square>().num/ lastSquare.GetComponent<Square>().num == 2 && collectionSquare.Count>=2))
             {

@@ -7,7 +7,7 @@ public class HelpManager : MonoBehaviour {
     public GameObject SquarePrefab, Hand;
     List<GameObject> collectionSquare = new List<GameObject>();
     LineRenderer lineRenderer; Vector3 beginHand, endHand; int helpIndex = 0;
-    GameObject objM;
+    GameObject newSquare;
     void Start()
     {
         background.GetComponent<ChangeBackGround>().setBackground();
@@ -23,7 +23,7 @@ public class HelpManager : MonoBehaviour {
         else
         {
             Hand.SetActive(true);
-            Destroy(objM);
+            Destroy(newSquare);
             helpIndex++;
             switch (helpIndex)
             {
@@ -73,14 +73,14 @@ public class HelpManager : MonoBehaviour {
     void genSquare(Vector2 position, int num)
     {
         SquarePrefab.GetComponent<Square>().num = num;
-        LineRenderer objHelp = SquarePrefab.GetComponentInChildren<LineRenderer>();
-        objHelp.SetPositions(new Vector3[] { position, position });
+        LineRenderer line = SquarePrefab.GetComponentInChildren<LineRenderer>();
+        line.SetPositions(new Vector3[] { position, position });
         Color color = Gmanager.hexToColor(Gmanager.listColor[(int)(Mathf.Log(SquarePrefab.GetComponent<Square>().num, 2) - 1) % Gmanager.listColor.Count]);
         SquarePrefab.GetComponentsInChildren<SpriteRenderer>()[0].color = color;
         SquarePrefab.GetComponentsInChildren<SpriteRenderer>()[1].color = color;
-        objHelp.SetColors(color, color);
-        objM=Instantiate(SquarePrefab, new Vector3(position.x, position.y), Quaternion.identity);
-        objM.GetComponent<Animator>().Play("SquareIn");
+        line.SetColors(color, color);
+        newSquare=Instantiate(SquarePrefab, new Vector3(position.x, position.y), Quaternion.identity);
+        newSquare.GetComponent<Animator>().Play("SquareIn");
     }
     void moveSquareTo(GameObject obj, Vector2 target)
     {
@@ -89,10 +89,10 @@ public class HelpManager : MonoBehaviour {
     }
     int powOf2nearest(int num)
     {
-        int vt = 0;
-        while (Mathf.Pow(2, ++vt) <= num)
+        int pow = 0;
+        while (Mathf.Pow(2, ++pow) <= num)
         { }
-        return (int)Mathf.Pow(2, --vt);
+        return (int)Mathf.Pow(2, --pow);
     }
     void touchSquareSound(int numOfSquare)
     {
@@ -156,9 +156,9 @@ public class HelpManager : MonoBehaviour {
             {
                 sum += collectionSquare[i].GetComponent<Square>().num;
             }
-            GameObject objM = collectionSquare[collectionSquare.Count - 1];
-            genSquare(objM.transform.position, powOf2nearest(sum));
-            Vector2 v = new Vector2((int)objM.transform.position.x, (int)objM.transform.position.y);
+            GameObject lastSquare = collectionSquare[collectionSquare.Count - 1];
+            genSquare(lastSquare.transform.position, powOf2nearest(sum));
+            Vector2 v = new Vector2((int)lastSquare.transform.position.x, (int)lastSquare.transform.position.y);
 
             foreach (GameObject obj in collectionSquare)
             {
@@ -193,8 +193,8 @@ public class HelpManager : MonoBehaviour {
     private void touchNext(GameObject obj)
     {
         GameObject lastSquare = collectionSquare[collectionSquare.Count - 1];
-        float distant = Vector3.Distance(obj.transform.position, lastSquare.transform.position);
-        if (distant < 1.5f)
+        float distance = Vector3.Distance(obj.transform.position, lastSquare.transform.position);
+        if (distance < 1.5f)
             if (obj.GetComponent<Square>().num == lastSquare.GetComponent<Square>().num ||
                 (obj.GetComponent<Square>().num / lastSquare.GetComponent<Square>().num == 2 && collectionSquare.Count >= 2))
             {
